@@ -118,8 +118,18 @@ namespace Tests
             Assert.Equal("99999", Load("UpdaterService.xml").Element("NextScanTime").Value);
         }
 
+        // The account of stubs/sign-in/accounts, checked by the sign-in stand-in.
+        [Fact]
+        public void CommitPassesTheRegistrationCheckWithTheAccount()
+        {
+            InstallAndCommit(Installer("/REGISTRATION="));
+
+            Assert.Equal("ann@example.com", Load("options.xml").Element("PersonalAnalytics").Element("User").Element("Username").Value);
+        }
+
         [Theory]
         [InlineData("ann.example.com", "secret", "Provided incorrect email.")]
+        [InlineData("ann@example.com", "wrong", "Incorrect email or password.")]
         public void CommitRefusesWhatTheRegistrationCheckRejects(string user, string password, string message)
         {
             var installer = Installer("/REGISTRATION=", "/ServiceUser=" + user, "/ServicePassword=" + password);
