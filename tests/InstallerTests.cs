@@ -160,5 +160,21 @@ namespace Tests
                 Assert.True(process.WaitForExit(5000));
             }
         }
+
+        [Fact]
+        public void ConfigureMailProfileRunsTheCreator()
+        {
+            File.Copy("MailProfileCreator.exe", Path.Combine(installDir, "MailProfileCreator.exe"));
+
+            Installer().ConfigureMailProfile();
+
+            Assert.Equal("SMTPIMAP IMAP\n", File.ReadAllText(Path.Combine(installDir, "mailprofile.log")));
+        }
+
+        [Fact]
+        public void ConfigureMailProfileLogsAMissingCreator()
+        {
+            Assert.Contains("mail profile configuration error", LogAfter(() => Installer().ConfigureMailProfile()));
+        }
     }
 }
