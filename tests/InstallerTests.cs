@@ -56,17 +56,6 @@ namespace Tests
             }
         }
 
-        static string Run(string file, string arguments)
-        {
-            var start = new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true };
-            using (var process = Process.Start(start))
-            {
-                var output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                return output;
-            }
-        }
-
         XElement Load(string file) => XElement.Load(Path.Combine(installDir, file));
 
         [Fact]
@@ -80,11 +69,11 @@ namespace Tests
         {
             var logs = Path.Combine(installDir, "logs");
             Directory.CreateDirectory(logs);
-            Run("chmod", "700 " + installDir + " " + logs);
+            PAloginTests.Output("chmod", "700 " + installDir + " " + logs);
 
             InstallAndCommit(Installer());
 
-            Assert.Equal("707\n707\n", Run("stat", "-c %a " + installDir + " " + logs));
+            Assert.Equal("707\n707\n", PAloginTests.Output("stat", "-c %a " + installDir + " " + logs).output);
             var options = Load("options.xml");
             Assert.Equal(installDir + "\\logs\\", options.Element("COMMON").Element("LogPath").Value);
             Assert.Equal(installDir + "\\temp\\", options.Element("COMMON").Element("TempPath").Value);

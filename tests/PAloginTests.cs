@@ -24,7 +24,13 @@ namespace Tests
         (string output, string error) Run(string options, string arguments)
         {
             File.WriteAllText(Path.Combine(folder, "options.xml"), options);
-            var start = new ProcessStartInfo(Path.Combine(folder, "PAlogin.exe"), arguments)
+            return Output(Path.Combine(folder, "PAlogin.exe"), arguments);
+        }
+
+        // Starts a program and returns what it wrote on standard output and standard error.
+        internal static (string output, string error) Output(string file, string arguments)
+        {
+            var start = new ProcessStartInfo(file, arguments)
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
