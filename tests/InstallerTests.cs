@@ -8,9 +8,6 @@ using System.Xml.Linq;
 using CustomActionsPA;
 using Xunit;
 
-// KillProcessesCA fails where a process ends while it walks the list: no test starts processes beside it.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Tests
 {
     // The installer's Context is filled as examples/InstallHost fills it from the MSI's parameters;
@@ -61,6 +58,7 @@ namespace Tests
         [Fact]
         public void InstallLogsItsSuccess()
         {
+            Directory.Delete("C:/Temp", true);
             Assert.Contains("Install succeeded", LogAfter(() => Installer().Install(new Hashtable())));
         }
 
@@ -73,7 +71,7 @@ namespace Tests
 
             InstallAndCommit(Installer());
 
-            Assert.Equal("707\n707\n", PAloginTests.Output("stat", "-c %a " + installDir + " " + logs).output);
+            Assert.Equal("705\n707\n", PAloginTests.Output("stat", "-c %a " + installDir + " " + logs).output);
             var options = Load("options.xml");
             Assert.Equal(installDir + "\\logs\\", options.Element("COMMON").Element("LogPath").Value);
             Assert.Equal(installDir + "\\temp\\", options.Element("COMMON").Element("TempPath").Value);
@@ -119,6 +117,7 @@ namespace Tests
         [Theory]
         [InlineData("ann.example.com", "secret", "Provided incorrect email.")]
         [InlineData("ann@example.com", "wrong", "Incorrect email or password.")]
+        [InlineData("ann@example.info", "secret", "Incorrect email or password.")]
         public void CommitRefusesWhatTheRegistrationCheckRejects(string user, string password, string message)
         {
             var installer = Installer("/REGISTRATION=", "/ServiceUser=" + user, "/ServicePassword=" + password);

@@ -33,6 +33,8 @@ namespace CustomActionsPA
         {
             // This call is required by the Designer.
             InitializeComponent();
+            // The log's folder, C:\Temp, may not exist yet.
+            Directory.CreateDirectory(Path.GetDirectoryName(@"C:\Temp\ca.log"));
         }
 
         #region Component Designer generated code
@@ -101,9 +103,9 @@ namespace CustomActionsPA
                 KillProcessesCA(savedState);
                 // Rule of thumb: last executed is the first in custom actions sequence
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                File.AppendAllText(@"C:\Temp\ca.log", "Uninstall failed\n");
+                File.AppendAllText(@"C:\Temp\ca.log", $"Uninstall failed: {ex}\n");
             }
 
             base.Uninstall(savedState);
@@ -184,7 +186,7 @@ namespace CustomActionsPA
                 s_pass = Context.Parameters["Password"];
             }
 
-            var regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            var regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
             if (!regex.Match(s_user).Success)
             {
                 throw new InstallException("Provided incorrect email.");
@@ -229,13 +231,21 @@ namespace CustomActionsPA
             Process[] processList = Process.GetProcesses();
             foreach (Process p in processList)
             {
-                foreach (string T in targetPList)
+                try
                 {
-                    if (p.ProcessName.IndexOf(T) != -1)
+                    foreach (string T in targetPList)
                     {
-                        p.Kill();
-                        p.WaitForExit(5000);
+                        if (p.ProcessName.IndexOf(T) != -1)
+                        {
+                            p.Kill();
+                            p.WaitForExit(5000);
+                        }
                     }
+                }
+                catch (Exception ex)
+                {
+                    // Exited or denied: the other processes are still ended.
+                    File.AppendAllText(@"C:\Temp\ca.log", $"Ending process {p.Id} failed: {ex.Message}\n");
                 }
             }
         }
@@ -300,7 +310,7 @@ namespace CustomActionsPA
                 {
                     serial = (string)serial_number["SerialNumber"];
                 }
-                if (serial == "")
+                if (string.IsNullOrEmpty(serial))
                 {
                     Guid guid = Guid.NewGuid();
                     serial = guid.ToString();
@@ -468,6 +478,12 @@ namespace CustomActionsPA
                     FileSystemRights.ReadData | FileSystemRights.WriteData | FileSystemRights.AppendData | FileSystemRights.ReadExtendedAttributes | FileSystemRights.WriteExtendedAttributes | FileSystemRights.ExecuteFile | FileSystemRights.ReadAttributes | FileSystemRights.WriteAttributes | FileSystemRights.Delete | FileSystemRights.ReadPermissions | FileSystemRights.Synchronize,
                     InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.None,
                     AccessControlType.Allow);
+            // The install folder holds the program files: Everyone may read and run them, not change them.
+            FileSystemAccessRule readRule = new FileSystemAccessRule(
+                    new SecurityIdentifier(WellKnownSidType.WorldSid, null),
+                    FileSystemRights.ReadAndExecute | FileSystemRights.Synchronize,
+                    InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.None,
+                    AccessControlType.Allow);
 
             foreach (var d in directories_priviliges)
             {
@@ -482,7 +498,7 @@ namespace CustomActionsPA
                 }
 
                 var directorySecuritity = Directory.GetAccessControl(d);
-                directorySecuritity.AddAccessRule(rule);
+                directorySecuritity.AddAccessRule(d == installDir ? readRule : rule);
                 Directory.SetAccessControl(d, directorySecuritity);
             }
         }

@@ -23,10 +23,10 @@ namespace PAlogin
 
                 string DeviceID = optionDoc.SelectSingleNode("OPTIONS/PersonalAnalytics/AgentID").InnerText;
 
-                // ID attributes must hold the lower-case user name; a missing node throws on
-                // InnerText and is reported below.
-                string PersonalAnalytics_User = optionDoc.SelectSingleNode("OPTIONS/PersonalAnalytics/User[@ID='" + us + "']/Username").InnerText;
-                string PersonalAnalytics_Pass = optionDoc.SelectSingleNode("OPTIONS/PersonalAnalytics/User[@ID='" + us + "']/Password").InnerText;
+                // ID attributes must hold the lower-case user name, which may hold an apostrophe but no
+                // double quote; a missing node throws on InnerText and is reported below.
+                string PersonalAnalytics_User = optionDoc.SelectSingleNode("OPTIONS/PersonalAnalytics/User[@ID=\"" + us + "\"]/Username").InnerText;
+                string PersonalAnalytics_Pass = optionDoc.SelectSingleNode("OPTIONS/PersonalAnalytics/User[@ID=\"" + us + "\"]/Password").InnerText;
 
 
                 Console.WriteLine("#DeviceID: " + DeviceID);
