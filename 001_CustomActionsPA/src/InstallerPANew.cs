@@ -259,11 +259,11 @@ namespace CustomActionsPA
             string installDir = Context.Parameters["InstallDir"];
             var optionsPath = Path.Combine(installDir, "options.xml");
             string profilespath = Path.Combine(installDir, "profiles.xml");
-            string updateserviceptah = Path.Combine(installDir, "UpdaterService.xml");
+            string updateservicepath = Path.Combine(installDir, "UpdaterService.xml");
             if (!Directory.Exists(installDir))
                 Directory.CreateDirectory(installDir);
 
-            XDocument doc = XDocument.Load( @optionsPath );
+            XDocument doc = XDocument.Load(optionsPath);
 			// changing Log path with the path where the plannsAnalytics is installed
             var _Common = (from xml1 in doc.Descendants( "OPTIONS" ).Elements("COMMON")
                            select xml1).First();
@@ -275,10 +275,10 @@ namespace CustomActionsPA
             _TempPath.Value += (_TempPath.Value.Substring(_TempPath.Value.Length - 1) == @"\") ? "temp\\" : @"\temp\";
 
             
-            doc.Save( @optionsPath );
+            doc.Save(optionsPath);
 
             
-            FileInfo info = new FileInfo(@optionsPath);
+            FileInfo info = new FileInfo(optionsPath);
             if (info.Length >= 0)
             {
                 // Update options.xml file - customize user properties
@@ -317,7 +317,7 @@ namespace CustomActionsPA
                 }
 
                 /// Assign AgentID
-                XDocument xDoc = XDocument.Load(@optionsPath);
+                XDocument xDoc = XDocument.Load(optionsPath);
                 xDoc.Descendants("OPTIONS").Elements("PersonalAnalytics").Elements("AgentID").First().Value = serial;
 
                 if(enterpriseCode != "")
@@ -372,16 +372,16 @@ namespace CustomActionsPA
                 {
                     element.Element("LAUNCH").Element("lastfinishdate").Value = d.ToString();
                 }
-                xDoc.Save(@optionsPath);
+                xDoc.Save(optionsPath);
 
                 /// Profiles.xml - customize mail profile user name
-                XDocument profilesXml = XDocument.Load(@profilespath);
+                XDocument profilesXml = XDocument.Load(profilespath);
                 profilesXml.Descendants("PROFILES").Elements("MailSubsystemsSMTP_IMAP").Elements("Profile").ToList<XElement>().ForEach(xElement =>
                 {
                     if (xElement.Attribute("ID").Value == "1")
                     {
                         xElement.Elements("SMTP").Elements("SMTPAddress").First().Value = s_user;
-                        profilesXml.Save(@profilespath);
+                        profilesXml.Save(profilespath);
                     }
                 });
             }
@@ -396,7 +396,7 @@ namespace CustomActionsPA
             {
                 update = true;
             }
-            XDocument doc_update = XDocument.Load(@updateserviceptah);
+            XDocument doc_update = XDocument.Load(updateservicepath);
             var nextscantime = doc_update.Element("OPTIONS").Element("NextScanTime");
             if (update)
             {
@@ -407,7 +407,7 @@ namespace CustomActionsPA
                 nextscantime.Value = "99999";
             }
 
-            doc_update.Save(@updateserviceptah);
+            doc_update.Save(updateservicepath);
         }
 
         /// <summary>
@@ -497,9 +497,9 @@ namespace CustomActionsPA
                     continue;
                 }
 
-                var directorySecuritity = Directory.GetAccessControl(d);
-                directorySecuritity.AddAccessRule(d == installDir ? readRule : rule);
-                Directory.SetAccessControl(d, directorySecuritity);
+                var directorySecurity = Directory.GetAccessControl(d);
+                directorySecurity.AddAccessRule(d == installDir ? readRule : rule);
+                Directory.SetAccessControl(d, directorySecurity);
             }
         }
 
