@@ -69,7 +69,7 @@ namespace CustomActionsPA
             // оновити глобальну політику протоколів
             System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
-            // ➊ ВИКЛИКАЄМО ЯВНО, А НЕ ЧЕРЕЗ CUSTOM ACTION
+            // ВИКЛИКАЄМО ЯВНО, А НЕ ЧЕРЕЗ CUSTOM ACTION
             File.AppendAllText(@"C:\Temp\ca.log", "Commit started v2\n");
 
             ValidateRegCheckCA(savedState);
@@ -363,9 +363,8 @@ namespace CustomActionsPA
                             serverTask.Element("LAUNCH").Element("Run").Value = "0";
                         }
                     }
-                    catch (Exception e) { }
+                    catch (Exception) { }
                 }
-                var task_count_taskbar = xDoc.Element("OPTIONS").Element("TASKS").Element("TaskCount");
 
                 double d = DateTime.Now.ToOADate() - 1;
                 foreach (XElement element in serversNode)
@@ -512,7 +511,6 @@ namespace CustomActionsPA
                     var processInfo = new ProcessStartInfo();
                     var installDirPath = Context.Parameters["InstallDir"].TrimEnd(new char[] { '\\' });
                     processInfo.FileName = installDirPath + "\\" + "MailProfileCreator.exe";
-                    var mailType = Context.Parameters["MailType"];
                     processInfo.Arguments = "SMTPIMAP IMAP";
                     using (var p = Process.Start(processInfo))
                     {
