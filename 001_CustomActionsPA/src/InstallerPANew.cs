@@ -192,16 +192,16 @@ namespace CustomActionsPA
                 throw new InstallException("Provided incorrect email.");
             }
 
-            var http_data = (HttpWebRequest)WebRequest.Create("https://service.example/" + "WebAPI/AuthenticationNew");
-            http_data.ContentType = "text/json";
-            http_data.Method = "POST";
-            using (var writer = new StreamWriter(http_data.GetRequestStream()))
+            var request = (HttpWebRequest)WebRequest.Create("https://service.example/" + "WebAPI/AuthenticationNew");
+            request.ContentType = "text/json";
+            request.Method = "POST";
+            using (var writer = new StreamWriter(request.GetRequestStream()))
             {
                 string escapedPass = (s_pass ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"");
                 string json = "{\"authenticationMethod\":\"Forms\",\"name\":\"" + s_user + "\",\"password\":\"" + escapedPass + "\"}";
                 writer.Write(json);
             }
-            HttpWebResponse response = (HttpWebResponse)http_data.GetResponse();
+            HttpWebResponse response = (HttpWebResponse)request.GetResponse();
             using (StreamReader sr = new StreamReader(response.GetResponseStream()))
             {
                 var result = sr.ReadToEnd();
@@ -233,9 +233,9 @@ namespace CustomActionsPA
             {
                 try
                 {
-                    foreach (string T in targetPList)
+                    foreach (string target in targetPList)
                     {
-                        if (p.ProcessName.IndexOf(T) != -1)
+                        if (p.ProcessName.IndexOf(target) != -1)
                         {
                             p.Kill();
                             p.WaitForExit(5000);
@@ -304,11 +304,11 @@ namespace CustomActionsPA
                 // Identify agent uniquely
                 var searcher = new ManagementObjectSearcher(
                 "SELECT * FROM Win32_BaseBoard");
-                var aserial = searcher.Get();
+                var boards = searcher.Get();
                 string serial = "";
-                foreach (ManagementObject serial_number in aserial)
+                foreach (ManagementObject board in boards)
                 {
-                    serial = (string)serial_number["SerialNumber"];
+                    serial = (string)board["SerialNumber"];
                 }
                 if (string.IsNullOrEmpty(serial))
                 {
