@@ -19,14 +19,14 @@ namespace PAlogin
                 optionDoc.Load(Path.GetDirectoryName(Application.ExecutablePath) + "\\options.xml");
 
                 // Local Variables
-                string us = System.Environment.UserName.ToLower();
+                string userName = System.Environment.UserName.ToLower();
 
                 string DeviceID = optionDoc.SelectSingleNode("OPTIONS/PersonalAnalytics/AgentID").InnerText;
 
                 // ID attributes must hold the lower-case user name, which may hold an apostrophe but no
                 // double quote; a missing node throws on InnerText and is reported below.
-                string PersonalAnalytics_User = optionDoc.SelectSingleNode("OPTIONS/PersonalAnalytics/User[@ID=\"" + us + "\"]/Username").InnerText;
-                string PersonalAnalytics_Pass = optionDoc.SelectSingleNode("OPTIONS/PersonalAnalytics/User[@ID=\"" + us + "\"]/Password").InnerText;
+                string PersonalAnalytics_User = optionDoc.SelectSingleNode("OPTIONS/PersonalAnalytics/User[@ID=\"" + userName + "\"]/Username").InnerText;
+                string PersonalAnalytics_Pass = optionDoc.SelectSingleNode("OPTIONS/PersonalAnalytics/User[@ID=\"" + userName + "\"]/Password").InnerText;
 
 
                 Console.WriteLine("#DeviceID: " + DeviceID);
@@ -37,11 +37,11 @@ namespace PAlogin
             }
             catch (Exception ex)
             {
-                String M = ex.ToString();
+                String message = ex.ToString();
                 // Keeps only the first line of ex.ToString(), the type and message, dropping the
                 // stack trace.
-                M = M.Substring(0, M.IndexOf('\n'));
-                Console.Error.WriteLine("Failed to read data file: " + M);
+                message = message.Substring(0, message.IndexOf('\n'));
+                Console.Error.WriteLine("Failed to read data file: " + message);
             }
         }
     }
